@@ -34,7 +34,7 @@ namespace UnityEngine
         static System.Random random = new System.Random();
 
         // max is left out.
-        public static int Range(int min, int max) => max > min ? random.Next(min, max) : min;
+        public static int Range(int min, int max) => random.Next(min, max);
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
         public static float value => (float)random.NextDouble();
     }
