@@ -24,12 +24,14 @@ public class Ball_collider : MonoBehaviour
                 }
                 break;                  
             // Hitting a hazard ball turns the ball black, makes it heavier and ends the round
-            // through settle.
+            // through settle, once.
             case "die_ball":
                 GetComponent<SpriteRenderer>().color =new Color(0,0,0,1);
                 GetComponent<Rigidbody2D>().mass=10;
-                GetComponent<Ball_control>().is_game_end=true;
-                GetComponent<Ball_control>().settle();
+                if (GetComponent<Ball_control>().is_game_end==false){
+                    GetComponent<Ball_control>().is_game_end=true;
+                    GetComponent<Ball_control>().settle();
+                }
                 break;
             default:break;
         }
