@@ -9,8 +9,7 @@ public class Ball_collider : MonoBehaviour
     /// 250 + 2*50 = 350.
     /// </summary>
     void OnCollisionEnter2D(Collision2D collision){
-        var A = collision.collider.tag;
-        switch (A)
+        switch (collision.collider.tag)
         {
             case "brick":GetComponent<Rigidbody2D>().AddForce(new Vector2(0,250+(collision.gameObject.GetComponent<Brick_data>().g -1)*50));
                 // is_arrive makes sure each brick scores and spawns new bricks only once, however
