@@ -27,7 +27,6 @@ public class Ball_control : MonoBehaviour
     /// </summary>
     void FixedUpdate()
     {
-        var i  =0;
         if (is_game_end==true){
             return;
         }
@@ -38,7 +37,7 @@ public class Ball_control : MonoBehaviour
                 GetComponent<Rigidbody2D>().constraints =RigidbodyConstraints2D.None;
                 GetComponent<CircleCollider2D>().enabled=true;
                 isStart =true;
-                for ( i =0;i<need_close_object_list.Count;i++){
+                for (var i =0;i<need_close_object_list.Count;i++){
                     need_close_object_list[i].SetActive(false);
                 }
             }
