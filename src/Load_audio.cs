@@ -12,9 +12,7 @@ public class Load_audio : MonoBehaviour
     void Start()
     {
         if (bgm_audio==null){
-            GameObject t = (GameObject) Resources.Load("bgm_audio");
-            t = Instantiate(t);
-            bgm_audio =t;
+            bgm_audio = Instantiate((GameObject) Resources.Load("bgm_audio"));
         }
         bgm_button.GetComponent<Bgm_open_close_button>().bgm_gameObject = bgm_audio;
     }
